@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PlayTimeAchievementObserver : AchievementObserver {
+	private const string CAPTION_KEY = "ACHIEVEMENT_CAPTION_PLAY_TIME";
+	
+	private List<Achievement> _achievements;
+
+	private DateTime startDate;
+	
+	private TimeSpan totalPlayTimeBase;
+
+	public PlayTimeAchievementObserver() {
+		List<Achievement> achievements = new List<Achievement>();
+		achievements.Add(new Achievement(20, 1M));
+		achievements.Add(new Achievement(21, 10M));
+		achievements.Add(new Achievement(22, 60M));
+		achievements.Add(new Achievement(23, 180M));
+		achievements.Add(new Achievement(24, 360M));
+		achievements.Add(new Achievement(25, 720M));
+		achievements.Add(new Achievement(26, 1440M));
+		_achievements = achievements;
+	}
+
+	protected override void Awake() {
+		base.Awake();
+		achievements = _achievements;
+		startDate = DateTime.Now;
+
+		String totalPlayTimeStr = PlayerPrefs.GetString("totalPlayTime");
+		if (totalPlayTimeStr == String.Empty) {
+			totalPlayTimeBase = TimeSpan.Zero;
+		} else {
+			totalPlayTimeBase = new TimeSpan(Int64.Parse(totalPlayTimeStr));
+		}
+
+		String playTimeStr = PlayerPrefs.GetString("playTime");
+		if (playTimeStr != String.Empty) {
+			totalPlayTimeBase = totalPlayTimeBase + new TimeSpan(Int64.Parse(playTimeStr));
+		}
+
+		captionBase = Localize.GetString(CAPTION_KEY);
+	}
+
+	protected override String InitCaption(int _index) {
+		String unit;
+		String num;
+		decimal playMin = achievements[_index].threshold;
+		if (playMin < 60M) {
+			num = playMin.ToString();
+			unit = Localize.GetString("UNIT_MINUTE");
+		} else if (playMin < 1440M) {
+			num = (playMin / 60).ToString();
+			unit = Localize.GetString("UNIT_HOUR");
+		} else if (playMin < 10080M) {
+			num = (playMin / 1440).ToString();
+			if (playMin == 1440M) {
+				unit = Localize.GetString("UNIT_DAY");
+			} else {
+				unit = Localize.GetString("UNIT_DAYS");
+			}
+		} else {
+			num = (playMin / 10080).ToString();
+			unit = Localize.GetString("UNIT_WEEK");
+		}
+		String caption = captionBase.Replace("%NUM%", num);
+		caption = caption.Replace("%UNIT%", unit);
+
+		return caption;
+	}
+	
+	protected override Boolean CheckThreshold() {
+		return (DateTime.Now - startDate + totalPlayTimeBase).TotalMinutes >= (double)threshold;
+	}
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ResetAchievementObserver : AchievementObserver {
+	private const string CAPTION_KEY = "ACHIEVEMENT_CAPTION_RESET";
+
+	private List<Achievement> _achievements;
+
+	private decimal resetNum;
+
+	private string unitTimes;
+	
+	public ResetAchievementObserver() {
+		List<Achievement> achievements = new List<Achievement>();
+		achievements.Add(new Achievement(42, 1M));
+		achievements.Add(new Achievement(43, 3M));
+		achievements.Add(new Achievement(44, 6M));
+		achievements.Add(new Achievement(45, 10M));
+		achievements.Add(new Achievement(46, 15M));
+		achievements.Add(new Achievement(47, 20M));
+		achievements.Add(new Achievement(48, 30M));
+		_achievements = achievements;
+	}
+
+	protected override void Awake() {
+		base.Awake();
+		achievements = _achievements;
+
+		String resetNumStr = PlayerPrefs.GetString("resetNum");
+		if (resetNumStr == String.Empty) {
+			resetNum = 0M;
+		} else {
+			resetNum = Decimal.Parse(resetNumStr);
+		}
+
+		captionBase = Localize.GetString(CAPTION_KEY);
+		unitTimes = Localize.GetString("UNIT_TIMES");
+		captionBase = captionBase.Replace("%UNIT%", unitTimes);
+	}
+
+	protected override void Start() {
+		base.Start();
+		enabled = false;
+	}
+
+	public void Reset(decimal _resetNum) {
+		if (observingIndex != -1) {
+			resetNum = _resetNum;
+			Update();
+		}
+	}
+
+	protected override String InitCaption(int _index) {
+		return captionBase.Replace("%NUM%", achievements[_index].threshold.ToString("#,0"));
+	}
+
+	protected override Boolean CheckThreshold() {
+		return resetNum >= threshold;
+	}
+}

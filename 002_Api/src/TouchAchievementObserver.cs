@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TouchAchievementObserver : AchievementObserver {
+	private const string CAPTION_KEY = "ACHIEVEMENT_CAPTION_TOUCH";
+
+	private List<Achievement> _achievements;
+
+	private decimal totalTouchNum;
+
+	private string unitTimes;
+	
+	public TouchAchievementObserver() {
+		List<Achievement> achievements = new List<Achievement>();
+		achievements.Add(new Achievement(27, 1M));
+		achievements.Add(new Achievement(28, 100M));
+		achievements.Add(new Achievement(29, 1000M));
+		achievements.Add(new Achievement(30, 10000M));
+		achievements.Add(new Achievement(31, 50000M));
+		achievements.Add(new Achievement(32, 100000M));
+		achievements.Add(new Achievement(33, 200000M));
+		_achievements = achievements;
+	}
+	
+	protected override void Awake() {
+		base.Awake();
+		achievements = _achievements;
+
+		String totalTouchNumStr = PlayerPrefs.GetString("totalTouchNum");
+		if (totalTouchNumStr == String.Empty) {
+			totalTouchNum = 0M;
+		} else {
+			totalTouchNum = Decimal.Parse(totalTouchNumStr);
+		}
+
+		String touchNumStr = PlayerPrefs.GetString("touchNum");
+		if (touchNumStr != String.Empty) {
+			totalTouchNum = totalTouchNum + Decimal.Parse(touchNumStr);
+		}
+
+		captionBase = Localize.GetString(CAPTION_KEY);
+		unitTimes = Localize.GetString("UNIT_TIMES");
+		captionBase = captionBase.Replace("%UNIT%", unitTimes);
+	}
+
+	protected override void Start() {
+		base.Start();
+		enabled = false;
+	}
+
+	public void Touch() {
+		if (observingIndex != -1) {
+			totalTouchNum++;
+			Update();
+		}
+	}
+
+	protected override String InitCaption(int _index) {
+		return captionBase.Replace("%NUM%", achievements[_index].threshold.ToString("#,0"));
+	}
+	
+	protected override Boolean CheckThreshold() {
+		return totalTouchNum >= threshold;
+	}
+}
