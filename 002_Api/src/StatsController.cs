@@ -205,7 +205,7 @@ public class StatsController : MonoBehaviour {
 		}
 		tmpString = PlayerPrefs.GetString("previousItemNum");
 		if (tmpString == string.Empty) {
-			PlayerPrefs.SetString("previouslItemNum", "0");
+			PlayerPrefs.SetString("previousItemNum", "0");
 		} else {
 			previous.itemNum = decimal.Parse(tmpString);
 		}
