@@ -46,9 +46,11 @@ public class Play {
 	}
 
 	/// <summary>
-	/// Ends the application and opens the scene again from the saved data.
+	/// Sends the application to the background, ends it and opens the scene again from the saved
+	/// data.
 	/// </summary>
 	public void Restart (string scene = "Game") {
+		Engine.Broadcast("OnApplicationPause", true);
 		Engine.Quit();
 		Engine.quit = false;
 		Engine.LoadScene(scene);
