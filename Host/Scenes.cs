@@ -182,7 +182,9 @@ public static class Scenes {
 			Label(row, "LabelNum");
 			Label(row, "LabelPrice");
 			GameObject level = Button(row, "Button", itemButton, "OnClickLevelUp");
-			level.AddComponent<UISprite>().rightAnchor.relative = 0.23f;
+			UISprite levelSprite = level.AddComponent<UISprite>();
+			levelSprite.spriteName = "LevelUpButton";
+			levelSprite.rightAnchor.relative = 0.23f;
 			Label(level, "Label");
 			Button(row, "ButtonCancel", itemButton, "OnClickCancel");
 		}

@@ -95,6 +95,6 @@ public class SceneTests {
 		play.Click("TweetButton");
 		play.Run(1.5f);
 		string share = "plugin com.norlarix.nativeplugin.SNSController.share(currentActivity, \"{0}\", \"#cats #idlegame #Android\", \"http://link.example/share\", \"" + path + "\")";
-		Assert.Equal(new[] { string.Format(share, "I cleared the cat clicker 2 times!"), string.Format(share, "I cleared the cat clicker 3 times!"), string.Format(share, "My cats have meowed 1,234 times!") }, Lines(play, "plugin com.norlarix.nativeplugin.SNSController"));
+		Assert.Equal(new[] { string.Format(share, "Cat clicker cleared! Clears: 2"), string.Format(share, "Cat clicker cleared! Clears: 3"), string.Format(share, "My cats have meowed 1,234 times!") }, Lines(play, "plugin com.norlarix.nativeplugin.SNSController"));
 	}
 }
