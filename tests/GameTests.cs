@@ -11,10 +11,10 @@ public class GameTests {
 		play.Tap("Cat");
 		Assert.Equal(1m, play.game.point);
 		Assert.Equal("1 meows", play.Text("LabelPoint"));
-		Assert.Equal("+ 1", GameObject.Find("FloatLabel").GetComponent<TextMesh>().text);
+		Assert.Equal("+ 1", GameObject.Find("FloatLabel(Clone)").GetComponent<TextMesh>().text);
 		Assert.Equal(1m, Play.Get<StatsController>("GameController").current.touchNum);
 		play.Run(1.5f);
-		Assert.Null(GameObject.Find("FloatLabel"));
+		Assert.Null(GameObject.Find("FloatLabel(Clone)"));
 	}
 
 	[Fact]
@@ -94,11 +94,12 @@ public class GameTests {
 		Play play = new Play("Game", () => { Play.Meows(0); PlayerPrefs.SetString("item-1", "5"); });
 		play.Run(0.2f);
 		Assert.True(Play.Get<Renderer>("Ball").enabled);
+		Assert.Matches("^(Bonus|Pow\nx[0-9.]+)$", Play.Get<TextMesh>("Ball/Label").text);
 		SetBall("kind", BONUS_KIND.BONUS);
 		SetBall("pow", 2f);
 		play.Tap("Ball");
 		Assert.InRange(play.game.point, 100m, 103m);
-		Assert.Equal("+ 100 meows", GameObject.Find("FloatLabel").GetComponent<TextMesh>().text);
+		Assert.Equal("+ 100 meows", GameObject.Find("FloatLabel(Clone)").GetComponent<TextMesh>().text);
 		Assert.False(Play.Get<Renderer>("Ball").enabled);
 		play.Run(10f, 0.1f);
 		SetBall("kind", BONUS_KIND.POW);

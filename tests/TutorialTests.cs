@@ -101,4 +101,18 @@ public class TutorialTests {
 		play.Click("ItemPanel/ItemButtons/ItemButton1");
 		Assert.Equal((int)TUTORIAL.BALL, PlayerPrefs.GetInt("tutorialState"));
 	}
+
+	[Fact]
+	public void LevelUpStepResumesAndEndsByItselfAfterTenSeconds () {
+		Play play = new Play("Game", () => { PlayerPrefs.SetInt("tutorialState", (int)TUTORIAL.LVUP_ITEM); PlayerPrefs.SetString("item-0", "10"); });
+		play.Run(0.5f);
+		Assert.Equal("With 10 of an item you can level it up. Tap its level button twice.", Panel(play));
+		Assert.Equal("ItemPanel", ControlButton.displayedPanel);
+		play.Run(9.4f);
+		Assert.NotNull(Panel(play));
+		play.Run(0.2f);
+		Assert.Null(Panel(play));
+		Assert.Equal((int)TUTORIAL.COMPLETE, PlayerPrefs.GetInt("tutorialState"));
+		Assert.Equal(new[] { true, true, true }, Buttons());
+	}
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { Center, Left }
 
 	/// <summary>
 	/// One side's anchor; relative is the fraction of the parent's size it sits at.

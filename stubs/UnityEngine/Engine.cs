@@ -169,7 +169,7 @@ namespace UnityEngine {
 		internal static GameObject Copy (GameObject original, Transform parent) {
 			bool wasLoading = loading;
 			loading = true;
-			GameObject go = new GameObject(original.name);
+			GameObject go = new GameObject(parent == null ? original.name + "(Clone)" : original.name);
 			go.tag = original.tag;
 			go.transform.parent = parent;
 			go.transform.position = original.transform.position;

@@ -60,7 +60,6 @@ namespace UnityEngine {
 	public class Component : Object {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } }
 		public new string name { get { return gameObject.name; } }
 
 		public T GetComponent<T> () where T : Component {

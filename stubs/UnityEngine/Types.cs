@@ -73,10 +73,6 @@ namespace UnityEngine {
 		public override int GetHashCode () {
 			return r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode();
 		}
-
-		public override string ToString () {
-			return string.Format("RGBA({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", r, g, b, a);
-		}
 	}
 
 	public static class Mathf {
