@@ -12,6 +12,7 @@ public static class Program {
 
 	static Stopwatch clock = Stopwatch.StartNew();
 	static double frameDue;
+	static bool paused;	// 一時停止中はフレームを進めない
 
 	public static int Main () {
 		Scenes.Register();
@@ -26,6 +27,8 @@ public static class Program {
 				Engine.Print("exception " + e);
 			}
 		}
+		// 端末と同じく、アプリを閉じる前にバックグラウンドへ送る
+		if(!paused) Engine.Broadcast("OnApplicationPause", true);
 		Engine.Quit();
 		return 0;
 	}
@@ -38,11 +41,22 @@ public static class Program {
 		case "click": Host.Click(arg); break;
 		case "tap": Host.Tap(arg); break;
 		case "key": Input.keys.Add((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
-		case "pause": Engine.Broadcast("OnApplicationPause", true); break;
-		case "resume": Engine.Broadcast("OnApplicationPause", false); break;
+		case "pause":
+			Engine.Broadcast("OnApplicationPause", true);
+			paused = true;
+			return;
+		case "resume":
+			paused = false;
+			Engine.Broadcast("OnApplicationPause", false);
+			break;
 		case "show": Host.Show(arg); return;
 		case "quit": Engine.quit = true; return;
 		case "wait":
+			if(paused) {
+				Thread.Sleep((int)(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture) * 1000));
+				frameDue = clock.Elapsed.TotalSeconds;
+				return;
+			}
 			for(int i = (int)Math.Round(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture) / FRAME_TIME); i > 0 && !Engine.quit; i--) Frame();
 			return;
 		default: Engine.Print("unknown " + line); return;

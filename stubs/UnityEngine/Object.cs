@@ -1,9 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): the scene objects, components and behaviours
 // that the game's scripts use, written from their calls. Engine.cs runs their lifecycle.
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine {
 
