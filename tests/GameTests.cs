@@ -18,6 +18,19 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void CatMovesByItself () {
+		Play play = new Play("Game", Play.TutorialDone);
+		Animator animator = Play.Get<Animator>("Cat");
+		string[] moves = { "isCry", "isSit", "isWalk", "isRun", "isEat", "isPlay", "isWash", "isPole" };
+		bool moved = false;
+		for(int i = 0; i < 60 && !moved; i++) {
+			play.Run(0.1f);
+			moved = moves.Any(animator.GetBool);
+		}
+		Assert.True(moved);
+	}
+
+	[Fact]
 	public void TapGivesHalfTheRate () {
 		Play play = new Play("Game", () => { Play.Meows(0); PlayerPrefs.SetString("item-1", "5"); });
 		play.Tap("Cat");
