@@ -52,12 +52,13 @@ public static class Program {
 		case "show": Host.Show(arg); return;
 		case "quit": Engine.quit = true; return;
 		case "wait":
+			float seconds = float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
 			if(paused) {
-				Thread.Sleep((int)(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture) * 1000));
+				Thread.Sleep((int)(seconds * 1000));
 				frameDue = clock.Elapsed.TotalSeconds;
 				return;
 			}
-			for(int i = (int)Math.Round(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture) / FRAME_TIME); i > 0 && !Engine.quit; i--) Frame();
+			for(int i = (int)Math.Round(seconds / FRAME_TIME); i > 0 && !Engine.quit; i--) Frame();
 			return;
 		default: Engine.Print("unknown " + line); return;
 		}

@@ -123,7 +123,7 @@ public class AchievementTests {
 		play.Click("MenuPanel/AchievementPanel/TweetButton");
 		play.Click("MenuPanel/AchievementPanel/TweetButton");
 		play.Run(1.5f);
-		string[] shares = play.output.ToString().Split('\n').Where(l => l.Contains(".share(")).ToArray();
+		string[] shares = play.Lines("plugin com.norlarix.nativeplugin.SNSController.share(");
 		Assert.Equal(new[] { "plugin com.norlarix.nativeplugin.SNSController.share(currentActivity, \"I have unlocked 1/243 achievements!\", \"#cats #idlegame #Android\", \"http://link.example/share\", null)" }, shares);
 		Assert.DoesNotContain("screenshot", play.output.ToString());
 	}

@@ -232,7 +232,7 @@ public class GameTests {
 		play.Click("MenuPanel/Menu/BackToTitleButton");
 		play.Run(0.2f);
 		Assert.Equal("Title", Engine.sceneName);
-		Assert.EndsWith("scene Transition\nscene Title", string.Join("\n", play.output.ToString().Split('\n').Where(l => l.StartsWith("scene"))));
+		Assert.EndsWith("scene Transition\nscene Title", string.Join("\n", play.Lines("scene")));
 		Engine.LoadScene("Game");
 		Input.keys.Add(KeyCode.Escape);
 		Engine.Frame(0.1f);

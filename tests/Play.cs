@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -54,6 +55,13 @@ public class Play {
 		Engine.Quit();
 		Engine.quit = false;
 		Engine.LoadScene(scene);
+	}
+
+	/// <summary>
+	/// The printed lines that start with the given text.
+	/// </summary>
+	public string[] Lines (string start) {
+		return output.ToString().Split('\n').Where(l => l.StartsWith(start)).ToArray();
 	}
 
 	public string Text (string path) {

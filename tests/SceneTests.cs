@@ -4,17 +4,13 @@ using Xunit;
 
 public class SceneTests {
 
-	static string[] Lines (Play play, string start) {
-		return play.output.ToString().Split('\n').Where(l => l.StartsWith(start)).ToArray();
-	}
-
 	[Fact]
 	public void TransitionOpensTitleWhichStartsTheGame () {
 		Play play = new Play("Transition");
 		play.Run(0.15f);
 		Assert.Equal("Title", Engine.sceneName);
 		Assert.Equal(new[] { "plugin com.norlarix.nativeplugin.AdController.initAdBanner(currentActivity, \"ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX\", null)",
-			"plugin com.norlarix.nativeplugin.ScoreCenterController.initScoreCenter(currentActivity)" }, Lines(play, "plugin"));
+			"plugin com.norlarix.nativeplugin.ScoreCenterController.initScoreCenter(currentActivity)" }, play.Lines("plugin"));
 		Assert.Null(play.Find("LabelClearNum"));
 		Assert.Null(play.Find("EndingButton"));
 		play.Click("StartButton");
@@ -22,7 +18,7 @@ public class SceneTests {
 		play.Run(0.7f);
 		Assert.Equal("Title", Engine.sceneName);
 		play.Run(0.4f);
-		Assert.Equal(new[] { "scene Transition", "scene Title", "scene Transition", "scene Game" }, Lines(play, "scene"));
+		Assert.Equal(new[] { "scene Transition", "scene Title", "scene Transition", "scene Game" }, play.Lines("scene"));
 	}
 
 	[Fact]
@@ -32,7 +28,7 @@ public class SceneTests {
 			Input.keys.Add(KeyCode.Escape);
 			Engine.Frame(0.01f);
 			Assert.True(Engine.quit);
-			Assert.Equal(new[] { "quit" }, Lines(play, "quit"));
+			Assert.Equal(new[] { "quit" }, play.Lines("quit"));
 		}
 	}
 
@@ -45,8 +41,8 @@ public class SceneTests {
 		Assert.Equal(1, PlayerPrefs.GetInt("clearNum"));
 		Assert.Equal("0", PlayerPrefs.GetString("bonus"));
 		Assert.Equal("0", PlayerPrefs.GetString("item-3"));
-		Assert.Contains("plugin com.norlarix.nativeplugin.AdController.moveOffBanner()", Lines(play, "plugin"));
-		Assert.Contains("plugin com.norlarix.nativeplugin.ScoreCenterController.reportScore(\"com.norlarix.CatClicker.Clears\", 1)", Lines(play, "plugin"));
+		Assert.Contains("plugin com.norlarix.nativeplugin.AdController.moveOffBanner()", play.Lines("plugin"));
+		Assert.Contains("plugin com.norlarix.nativeplugin.ScoreCenterController.reportScore(\"com.norlarix.CatClicker.Clears\", 1)", play.Lines("plugin"));
 		play.Run(1.7f);
 		Assert.Equal("Ending", Engine.sceneName);
 		string[] messages = { "ENDING_MSG_0", "ENDING_MSG_1", "ENDING_MSG_2" };
@@ -57,7 +53,7 @@ public class SceneTests {
 		}
 		play.Run(0.2f, 0.1f);
 		Assert.NotNull(play.Find("TweetButton"));
-		Assert.Single(Lines(play, "plugin com.norlarix.nativeplugin.AdController.initAdBanner"));
+		Assert.Single(play.Lines("plugin com.norlarix.nativeplugin.AdController.initAdBanner"));
 		Assert.False(Play.Get<Cat>("Cat").enabled);
 		play.Run(7.5f, 0.1f);
 		Assert.Equal(-4f, GameObject.Find("Cat").transform.position.z);
@@ -65,7 +61,7 @@ public class SceneTests {
 		Assert.False(Play.Get<Cat>("Cat").isHide);
 		play.Click("TweetButton");
 		play.Run(1.5f);
-		Assert.Contains("\"I cleared the cat clicker!\"", Lines(play, "plugin com.norlarix.nativeplugin.SNSController")[0]);
+		Assert.Contains("\"I cleared the cat clicker!\"", play.Lines("plugin com.norlarix.nativeplugin.SNSController")[0]);
 		play.Click("BackToTitleButton");
 		play.Run(0.2f);
 		Assert.Equal("★1", play.Text("LabelClearNum"));
@@ -81,7 +77,7 @@ public class SceneTests {
 		play.Click("TweetButton");
 		play.Click("TweetButton");
 		play.Run(1.5f);
-		Assert.Equal(new[] { "screenshot " + path }, Lines(play, "screenshot"));
+		Assert.Equal(new[] { "screenshot " + path }, play.Lines("screenshot"));
 		Assert.True(System.IO.File.Exists(path));
 		PlayerPrefs.SetInt("clearNum", 3);
 		Engine.LoadScene("Ending");
@@ -95,6 +91,6 @@ public class SceneTests {
 		play.Click("TweetButton");
 		play.Run(1.5f);
 		string share = "plugin com.norlarix.nativeplugin.SNSController.share(currentActivity, \"{0}\", \"#cats #idlegame #Android\", \"http://link.example/share\", \"" + path + "\")";
-		Assert.Equal(new[] { string.Format(share, "Cat clicker cleared! Clears: 2"), string.Format(share, "Cat clicker cleared! Clears: 3"), string.Format(share, "My cats have meowed 1,234 times!") }, Lines(play, "plugin com.norlarix.nativeplugin.SNSController"));
+		Assert.Equal(new[] { string.Format(share, "Cat clicker cleared! Clears: 2"), string.Format(share, "Cat clicker cleared! Clears: 3"), string.Format(share, "My cats have meowed 1,234 times!") }, play.Lines("plugin com.norlarix.nativeplugin.SNSController"));
 	}
 }

@@ -16,7 +16,6 @@ namespace UnityEngine {
 			get {
 				string path = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
 				if(string.IsNullOrEmpty(path)) path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "cat-clicker");
-				Directory.CreateDirectory(path);
 				return path;
 			}
 		}
@@ -42,6 +41,7 @@ namespace UnityEngine {
 		/// </summary>
 		public static void CaptureScreenshot (string filename) {
 			string path = Path.Combine(persistentDataPath, filename);
+			Directory.CreateDirectory(persistentDataPath);
 			File.WriteAllBytes(path, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC"));
 			Engine.Print("screenshot " + path);
 		}
@@ -99,6 +99,7 @@ namespace UnityEngine {
 		}
 
 		public static void Save () {
+			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));
 		}
 	}

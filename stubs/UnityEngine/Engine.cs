@@ -224,10 +224,6 @@ namespace UnityEngine {
 			return found;
 		}
 
-		internal static bool Has (MonoBehaviour b, string name) {
-			return Method(b.GetType(), name) != null;
-		}
-
 		/// <summary>
 		/// Calls a method by name, private ones too, with the value when the method takes one.
 		/// </summary>

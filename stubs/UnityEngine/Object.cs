@@ -171,8 +171,7 @@ namespace UnityEngine {
 		/// </summary>
 		public void SendMessage (string methodName, object value = null) {
 			foreach(MonoBehaviour b in GetComponents<MonoBehaviour>()) {
-				if(!Engine.Has(b, methodName)) continue;
-				IEnumerator routine = Engine.Call(b, methodName, value) as IEnumerator;
+				IEnumerator routine = Engine.Call(b, methodName, value, false) as IEnumerator;
 				if(routine != null) Engine.StartCoroutine(b, routine, methodName);
 			}
 		}

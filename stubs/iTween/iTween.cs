@@ -20,12 +20,12 @@ public class iTween : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Moves to "position", or to the axes among "x", "y" and "z" that are given.
+	/// Moves to the axes among "x", "y" and "z" that are given.
 	/// </summary>
 	public static void MoveTo (GameObject target, Hashtable args) {
 		Transform t = target.transform;
 		Vector3 from = t.position;
-		Vector3 to = args.ContainsKey("position") ? (Vector3)args["position"] : new Vector3(Axis(args, "x", from.x), Axis(args, "y", from.y), Axis(args, "z", from.z));
+		Vector3 to = new Vector3(Axis(args, "x", from.x), Axis(args, "y", from.y), Axis(args, "z", from.z));
 		Launch(target, args, e => t.position = from + (to + from * -1f) * e);
 	}
 
@@ -40,9 +40,9 @@ public class iTween : MonoBehaviour {
 		float from = renderer ? renderer.material.color.a : mesh ? mesh.color.a : widget ? widget.color.a : 1f;
 		Launch(target, args, e => {
 			float a = from + (to - from) * e;
-			if(renderer) renderer.material.color = new Color(renderer.material.color.r, renderer.material.color.g, renderer.material.color.b, a);
-			if(mesh) mesh.color = new Color(mesh.color.r, mesh.color.g, mesh.color.b, a);
-			if(widget) widget.color = new Color(widget.color.r, widget.color.g, widget.color.b, a);
+			if(renderer) renderer.material.color = Alpha(renderer.material.color, a);
+			if(mesh) mesh.color = Alpha(mesh.color, a);
+			if(widget) widget.color = Alpha(widget.color, a);
 		});
 	}
 
@@ -69,6 +69,10 @@ public class iTween : MonoBehaviour {
 			tween.apply = null;
 			Destroy(tween);
 		}
+	}
+
+	static Color Alpha (Color color, float a) {
+		return new Color(color.r, color.g, color.b, a);
 	}
 
 	static float Axis (Hashtable args, string key, float current) {
