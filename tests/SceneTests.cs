@@ -61,7 +61,7 @@ public class SceneTests {
 		Assert.False(Play.Get<Cat>("Cat").isHide);
 		play.Click("TweetButton");
 		play.Run(1.5f);
-		Assert.Contains("\"I cleared the cat clicker!\"", play.Lines("plugin com.norlarix.nativeplugin.SNSController")[0]);
+		Assert.Contains("\"I cleared the game!\"", play.Lines("plugin com.norlarix.nativeplugin.SNSController")[0]);
 		play.Click("BackToTitleButton");
 		play.Run(0.2f);
 		Assert.Equal("★1", play.Text("LabelClearNum"));
@@ -91,6 +91,6 @@ public class SceneTests {
 		play.Click("TweetButton");
 		play.Run(1.5f);
 		string share = "plugin com.norlarix.nativeplugin.SNSController.share(currentActivity, \"{0}\", \"#cats #idlegame #Android\", \"http://link.example/share\", \"" + path + "\")";
-		Assert.Equal(new[] { string.Format(share, "Cat clicker cleared! Clears: 2"), string.Format(share, "Cat clicker cleared! Clears: 3"), string.Format(share, "My cats have meowed 1,234 times!") }, play.Lines("plugin com.norlarix.nativeplugin.SNSController"));
+		Assert.Equal(new[] { string.Format(share, "Game cleared! Clears: 2"), string.Format(share, "Game cleared! Clears: 3"), string.Format(share, "My cats have meowed 1,234 times!") }, play.Lines("plugin com.norlarix.nativeplugin.SNSController"));
 	}
 }

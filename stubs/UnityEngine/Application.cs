@@ -15,7 +15,7 @@ namespace UnityEngine {
 		public static string persistentDataPath {
 			get {
 				string path = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
-				if(string.IsNullOrEmpty(path)) path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "cat-clicker");
+				if(string.IsNullOrEmpty(path)) path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "cat-idle");
 				return path;
 			}
 		}
