@@ -6,12 +6,12 @@ using UnityEngine;
 public static class Host {
 
 	/// <summary>
-	/// A click on the active object at PATH: OnClick to the object, then its button's targets. A
+	/// A click on the shown object at PATH: OnClick to the object, then its button's targets. A
 	/// button that is off takes no click.
 	/// </summary>
 	public static void Click (string path) {
 		GameObject go = GameObject.Find(path);
-		if(!go) {
+		if(!Shown(go)) {
 			Engine.Print("hidden " + path);
 			return;
 		}
@@ -41,12 +41,12 @@ public static class Host {
 	}
 
 	/// <summary>
-	/// Prints every active label and text mesh as "PATH: text" and every active sprite as
+	/// Prints every shown label and text mesh as "PATH: text" and every shown sprite as
 	/// "PATH [spriteName]", under PATH or in the whole scene.
 	/// </summary>
 	public static void Show (string under) {
 		foreach(GameObject go in Engine.objects.ToArray()) {
-			if(!go.activeInHierarchy) continue;
+			if(!Shown(go)) continue;
 			string path = Path(go.transform);
 			if(under != null && path != under && !path.StartsWith(under + "/")) continue;
 			UILabel label = go.GetComponent<UILabel>();
@@ -56,6 +56,19 @@ public static class Host {
 			if(mesh) Engine.Print(path + ": " + mesh.text);
 			if(sprite && sprite.enabled) Engine.Print(path + " [" + sprite.spriteName + "]");
 		}
+	}
+
+	/// <summary>
+	/// Active, and not under a widget whose anchors lie wholly off the 0..1 screen (a closed slide
+	/// panel or a banner waiting above the screen).
+	/// </summary>
+	static bool Shown (GameObject go) {
+		if(!go || !go.activeInHierarchy) return false;
+		for(Transform t = go.transform; t != null; t = t.parent) {
+			UIWidget w = t.GetComponent<UIWidget>();
+			if(w && (w.rightAnchor.relative <= 0f || w.leftAnchor.relative >= 1f || w.topAnchor.relative <= 0f || w.bottomAnchor.relative >= 1f)) return false;
+		}
+		return true;
 	}
 
 	public static string Path (Transform t) {

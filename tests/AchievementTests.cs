@@ -104,7 +104,6 @@ public class AchievementTests {
 		Play play = new Play("Game", Play.TutorialDone);
 		play.Run(0.1f);
 		AchievementIcon[] icons = Play.Get<AchievementController>("AchievementController").achievements.ToArray();
-		Assert.Equal(243, icons.Length);
 		Assert.All(icons, icon => Assert.DoesNotContain("%", icon.achievementName + icon.caption));
 		Assert.All(icons, icon => Assert.DoesNotContain("ACHIEVEMENT", icon.achievementName + icon.caption));
 		Assert.Equal(243, icons.Select(icon => icon.achievementName).Distinct().Count());

@@ -13,7 +13,9 @@ public class GameTests {
 		Assert.Equal("1 meows", play.Text("LabelPoint"));
 		Assert.Equal("+ 1", GameObject.Find("FloatLabel(Clone)").GetComponent<TextMesh>().text);
 		Assert.Equal(1m, Play.Get<StatsController>("GameController").current.touchNum);
-		play.Run(1.5f);
+		play.Run(1.4f);
+		Assert.Equal(2.5f, GameObject.Find("FloatLabel(Clone)").transform.position.y, 3);
+		play.Run(0.2f);
 		Assert.Null(GameObject.Find("FloatLabel(Clone)"));
 	}
 
@@ -64,8 +66,13 @@ public class GameTests {
 		Assert.Equal("11 meows", play.Text("ItemPanel/ItemButtons/ItemButton1/LabelPrice"));
 		Assert.Equal("Cardboard Box(2 meows / sec)", play.Text("ItemPanel/ItemButtons/ItemButton2/LabelItemName"));
 		Assert.Equal("??? meows", play.Text("ItemPanel/ItemButtons/ItemButton3/LabelPrice"));
-		Host.Click("UI Root/ItemPanel/ItemButtons/ItemButton2");
-		Assert.Contains("disabled UI Root/ItemPanel/ItemButtons/ItemButton2", play.output.ToString());
+		play.game.AddPoint(100m);
+		play.Run(0.1f);
+		play.Click("ItemPanel/ItemButtons/ItemButton2");
+		Assert.True(play.game.point < 2m);
+		Assert.Equal("Cat Toy(4 meows / sec)", play.Text("ItemPanel/ItemButtons/ItemButton3/LabelItemName"));
+		Assert.Equal("500 meows", play.Text("ItemPanel/ItemButtons/ItemButton3/LabelPrice"));
+		Assert.Equal("??? meows", play.Text("ItemPanel/ItemButtons/ItemButton4/LabelPrice"));
 		Assert.Null(play.Find("ItemPanel/ItemPageButton/LeftButton"));
 		for(int page = 2; page <= 4; page++) {
 			play.Click("ItemPanel/ItemPageButton/RightButton");
@@ -123,9 +130,13 @@ public class GameTests {
 		play.Run(30f, 0.1f);
 		Assert.Equal("10 meows / sec", play.Text("LabelIncrement"));
 		Assert.Equal(Color.white, play.Find("LabelIncrement").GetComponent<UILabel>().color);
-		play.Run(22.5f, 0.1f);
+		play.Run(21f, 0.1f);
 		Assert.True(Play.Get<Renderer>("Ball").enabled);
-		Assert.True(Play.Get<Rigidbody>("Ball").velocity.y > 0);
+		play.Run(1.5f, 0.1f);
+		play.Tap("Ball");
+		Assert.Contains("hidden Ball", play.output.ToString());
+		play.Run(40f, 0.1f);
+		Assert.True(Play.Get<Renderer>("Ball").enabled);
 	}
 
 	[Fact]
@@ -173,6 +184,7 @@ public class GameTests {
 	[Fact]
 	public void MenuOpensPagesLeaderboardAndApps () {
 		Play play = new Play("Game", Play.TutorialDone);
+		play.Click("MenuPanel/Menu/HPButton");
 		play.Click("ControlButtons/MenuButton");
 		play.Click("MenuPanel/Menu/HPButton");
 		play.Click("MenuPanel/Menu/RankingButton");
@@ -186,6 +198,11 @@ public class GameTests {
 		play.Run(0.3f);
 		Assert.Null(play.Find("MenuPanel/AppsPanel"));
 		Assert.NotNull(play.Find("MenuPanel/Menu"));
+		play.Click("ControlButtons/ItemButton");
+		play.Run(0.3f);
+		play.Click("MenuPanel/Menu/HPButton");
+		Assert.Equal(2, play.Lines("hidden UI Root/MenuPanel/Menu/HPButton").Length);
+		Assert.Equal("ItemPanel", ControlButton.displayedPanel);
 		string[] lines = play.output.ToString().Split('\n').Where(l => l.StartsWith("open") || l.StartsWith("plugin")).ToArray();
 		Assert.Equal(new[] { "open http://norlaRix.example/", "plugin com.norlarix.nativeplugin.ScoreCenterController.showLeaderBoard(\"com.norlarix.CatClicker.Achievements\")",
 			"open http://play.google.com/store/apps/details?id=com.norlarix.KickFarAway", "open https://play.google.com/store/apps/developer?id=garbezo" }, lines);
@@ -228,12 +245,14 @@ public class GameTests {
 	[Fact]
 	public void BackToTitleSavesAndGoesThroughTransition () {
 		Play play = new Play("Game", () => Play.Meows(7));
+		play.Tap("Cat");
 		play.Click("ControlButtons/MenuButton");
 		play.Click("MenuPanel/Menu/BackToTitleButton");
 		play.Run(0.2f);
 		Assert.Equal("Title", Engine.sceneName);
 		Assert.EndsWith("scene Transition\nscene Title", string.Join("\n", play.Lines("scene")));
 		Engine.LoadScene("Game");
+		Assert.Equal(8m, play.game.point);
 		Input.keys.Add(KeyCode.Escape);
 		Engine.Frame(0.1f);
 		Assert.Equal("Transition", Engine.sceneName);

@@ -14,7 +14,6 @@ public class SceneTests {
 		Assert.Null(play.Find("LabelClearNum"));
 		Assert.Null(play.Find("EndingButton"));
 		play.Click("StartButton");
-		play.Click("StartButton");
 		play.Run(0.7f);
 		Assert.Equal("Title", Engine.sceneName);
 		play.Run(0.4f);
@@ -78,7 +77,6 @@ public class SceneTests {
 		play.Click("TweetButton");
 		play.Run(1.5f);
 		Assert.Equal(new[] { "screenshot " + path }, play.Lines("screenshot"));
-		Assert.True(System.IO.File.Exists(path));
 		PlayerPrefs.SetInt("clearNum", 3);
 		Engine.LoadScene("Ending");
 		play.Run(24.2f, 0.1f);

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop (not Unity's code): scene loading, Awake, Start and
-// Update, Invoke, coroutines and deferred Destroy, as the game's scripts rely on them. The host
-// registers each scene's builder in Engine.scenes and drives Frame with a chosen frame time.
+// Update, Invoke, coroutines, deferred Destroy, rigidbody motion and OnBecameInvisible, as the
+// game's scripts rely on them. The host registers each scene's builder in Engine.scenes and drives
+// Frame with a chosen frame time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -93,6 +94,7 @@ namespace UnityEngine {
 			foreach(Routine r in routines.ToArray()) {
 				if(routines.Contains(r) && r.due <= time && r.frame < frameCount) Step(r);
 			}
+			MoveAndView(deltaTime);
 			Input.keys.Clear();
 			if(pendingLevel != null) LoadScene(pendingLevel);
 		}
@@ -113,6 +115,24 @@ namespace UnityEngine {
 		public static void Quit () {
 			PlayerPrefs.Save();
 			quit = true;
+		}
+
+		/// <summary>
+		/// Moves each non-kinematic rigidbody by its velocity (no gravity, no collisions); a shown
+		/// renderer whose object leaves the main camera's view gets OnBecameInvisible once.
+		/// </summary>
+		static void MoveAndView (float deltaTime) {
+			Camera camera = Camera.main;
+			foreach(GameObject go in objects.ToArray()) {
+				if(!go || !go.activeInHierarchy) continue;
+				Rigidbody body = go.GetComponent<Rigidbody>();
+				if(body && !body.isKinematic) go.transform.position = go.transform.position + body.velocity * deltaTime;
+				Renderer renderer = go.GetComponent<Renderer>();
+				if(!renderer || !camera) continue;
+				bool seen = renderer.enabled && camera.Sees(go.transform.position);
+				if(renderer.seen && !seen && renderer.enabled) go.SendMessage("OnBecameInvisible");
+				renderer.seen = seen;
+			}
 		}
 
 		static List<MonoBehaviour> Behaviours () {

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): values, time, input and the physics, rendering,
-// animation and sound components, kept as plain data for the game's scripts to set and read.
+// animation and sound components, kept as plain data for the game's scripts to set and read; only
+// a rigidbody's velocity and a renderer leaving the camera's view act, in Engine.Frame.
 using System;
 using System.Collections.Generic;
 
@@ -124,11 +125,23 @@ namespace UnityEngine {
 			}
 		}
 
+		const float SCREEN_WIDTH = 320f, SCREEN_HEIGHT = 480f;
+
 		/// <summary>
-		/// A plain mapping: 100 screen pixels a world unit, z the distance from the camera.
+		/// A plain mapping: a 320 x 480 screen centred on the camera, 100 screen pixels a world unit,
+		/// z the distance from the camera.
 		/// </summary>
 		public Vector3 ScreenToWorldPoint (Vector3 p) {
-			return new Vector3(p.x / 100f, p.y / 100f, transform.position.z + p.z);
+			Vector3 c = transform.position;
+			return new Vector3(c.x + (p.x - SCREEN_WIDTH / 2f) / 100f, c.y + (p.y - SCREEN_HEIGHT / 2f) / 100f, c.z + p.z);
+		}
+
+		/// <summary>
+		/// Whether the point lies in the world area that the screen maps to.
+		/// </summary>
+		internal bool Sees (Vector3 p) {
+			Vector3 low = ScreenToWorldPoint(Vector3.zero), high = ScreenToWorldPoint(new Vector3(SCREEN_WIDTH, SCREEN_HEIGHT, 0));
+			return p.x >= low.x && p.x <= high.x && p.y >= low.y && p.y <= high.y;
 		}
 	}
 
@@ -139,6 +152,7 @@ namespace UnityEngine {
 	public class Renderer : Component {
 		public bool enabled = true;
 		public Material material = new Material();
+		internal bool seen;	// shown in the main camera's view at the last frame
 
 		internal override Component Copy (GameObject owner) {
 			Renderer copy = (Renderer)base.Copy(owner);
@@ -156,7 +170,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// Adds the force to the velocity as data; nothing moves.
+		/// Adds the force to the velocity; the frame moves a non-kinematic body by its velocity.
 		/// </summary>
 		public void AddForce (Vector3 force) {
 			velocity = velocity + force;

@@ -1,6 +1,7 @@
 // Small working replacement for iTween (not iTween's code): each tween is a component on its
 // object that moves a value, position, colour alpha, rotation or scale over frames, after an
-// optional delay and with an ease, and calls back by message.
+// optional delay and with an ease, and calls back by message. A tween takes its settings when it
+// is made, so the caller may reuse its Hashtable.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -8,15 +9,17 @@ using UnityEngine;
 public class iTween : MonoBehaviour {
 	public enum EaseType { linear, easeInQuad, easeOutQuad }
 
-	Hashtable args;
-	float elapsed;
+	float elapsed, delay, time;
+	EaseType ease;
+	string onComplete;
+	GameObject onCompleteTarget;
+	object onCompleteParams;
 	Action<float> apply;
 
 	public static void ValueTo (GameObject target, Hashtable args) {
 		float from = (float)args["from"], to = (float)args["to"];
-		GameObject receiver = (GameObject)args["onupdatetarget"] ?? target;
 		string onUpdate = (string)args["onupdate"];
-		Launch(target, args, e => { if(onUpdate != null) receiver.SendMessage(onUpdate, from + (to - from) * e); });
+		Launch(target, args, e => { if(onUpdate != null) target.SendMessage(onUpdate, from + (to - from) * e); });
 	}
 
 	/// <summary>
@@ -30,19 +33,17 @@ public class iTween : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Fades the alpha ("a") of the object's renderer material, text mesh or widget.
+	/// Fades the alpha ("a") of the object's renderer material or text mesh.
 	/// </summary>
 	public static void ColorTo (GameObject target, Hashtable args) {
 		Renderer renderer = target.GetComponent<Renderer>();
 		TextMesh mesh = target.GetComponent<TextMesh>();
-		UIWidget widget = target.GetComponent<UIWidget>();
 		float to = (float)args["a"];
-		float from = renderer ? renderer.material.color.a : mesh ? mesh.color.a : widget ? widget.color.a : 1f;
+		float from = renderer ? renderer.material.color.a : mesh ? mesh.color.a : 1f;
 		Launch(target, args, e => {
 			float a = from + (to - from) * e;
 			if(renderer) renderer.material.color = Alpha(renderer.material.color, a);
 			if(mesh) mesh.color = Alpha(mesh.color, a);
-			if(widget) widget.color = Alpha(widget.color, a);
 		});
 	}
 
@@ -81,25 +82,24 @@ public class iTween : MonoBehaviour {
 
 	static void Launch (GameObject target, Hashtable args, Action<float> apply) {
 		iTween tween = target.AddComponent<iTween>();
-		tween.args = args;
+		tween.delay = args.ContainsKey("delay") ? (float)args["delay"] : 0f;
+		tween.time = args.ContainsKey("time") ? (float)args["time"] : 1f;
+		tween.ease = args.ContainsKey("easetype") ? (EaseType)args["easetype"] : EaseType.linear;
+		tween.onComplete = (string)args["oncomplete"];
+		tween.onCompleteTarget = (GameObject)args["oncompletetarget"] ?? target;
+		tween.onCompleteParams = args["oncompleteparams"];
 		tween.apply = apply;
 	}
 
 	void Update () {
 		if(apply == null) return;
 		elapsed += Time.deltaTime;
-		float delay = args.ContainsKey("delay") ? (float)args["delay"] : 0f;
-		float time = args.ContainsKey("time") ? (float)args["time"] : 1f;
 		if(elapsed < delay) return;
 		float p = time <= 0f ? 1f : Math.Min(1f, (elapsed - delay) / time);
-		EaseType ease = args.ContainsKey("easetype") ? (EaseType)args["easetype"] : EaseType.linear;
 		apply(ease == EaseType.easeInQuad ? p * p : ease == EaseType.easeOutQuad ? p * (2f - p) : p);
 		if(p < 1f) return;
 		apply = null;
 		Destroy(this);
-		if(args.ContainsKey("oncomplete")) {
-			GameObject receiver = (GameObject)args["oncompletetarget"] ?? gameObject;
-			receiver.SendMessage((string)args["oncomplete"], args["oncompleteparams"]);
-		}
+		if(onComplete != null) onCompleteTarget.SendMessage(onComplete, onCompleteParams);
 	}
 }
