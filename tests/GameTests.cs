@@ -8,13 +8,18 @@ public class GameTests {
 	public void TapOnCatAddsAMeowShowsItAndCountsTheTouch () {
 		Play play = new Play("Game", Play.TutorialDone);
 		play.Run(0.5f);
-		play.Tap("Cat");
+		Input.mousePosition = new Vector3(40, 400, 0);
+		GameObject.Find("Cat").SendMessage("OnMouseDown");
+		Vector3 spawn = GameObject.Find("FloatLabel(Clone)").transform.position;
+		Engine.Frame(1f / 30f);
 		Assert.Equal(1m, play.game.point);
 		Assert.Equal("1 meows", play.Text("LabelPoint"));
 		Assert.Equal("+ 1", GameObject.Find("FloatLabel(Clone)").GetComponent<TextMesh>().text);
 		Assert.Equal(1m, Play.Get<StatsController>("GameController").current.touchNum);
 		play.Run(1.4f);
-		Assert.Equal(2.5f, GameObject.Find("FloatLabel(Clone)").transform.position.y, 3);
+		Vector3 risen = GameObject.Find("FloatLabel(Clone)").transform.position;
+		Assert.Equal(spawn.x, risen.x, 3);
+		Assert.Equal(spawn.y + 2.5f, risen.y, 3);
 		play.Run(0.2f);
 		Assert.Null(GameObject.Find("FloatLabel(Clone)"));
 	}

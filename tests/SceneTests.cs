@@ -35,6 +35,8 @@ public class SceneTests {
 	public void MaximumMeowsClearTheGameAndPlayTheEnding () {
 		Play play = new Play("Game", () => { Play.Meows(decimal.MaxValue - 100); PlayerPrefs.SetString("item-3", "100"); PlayerPrefs.SetString("bonus", "5"); });
 		play.Run(0.2f);
+		Input.keys.Add(KeyCode.Escape);
+		Engine.Frame(0.1f);
 		Assert.Null(GameObject.Find("UI Root"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Achievement-11"));
 		Assert.Equal(1, PlayerPrefs.GetInt("clearNum"));

@@ -162,13 +162,13 @@ public class AchievementController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The banner calls this by SendMessage. The head of the queue is removed, and after a 0.5 s
-	/// gap the next name is shown. Only when the queue is empty is the unlocked count reported.
+	/// The banner calls this by SendMessage. After a 0.5 s gap the head of the queue is removed and
+	/// the next name is shown. Only when the queue is empty is the unlocked count reported.
 	/// </summary>
 	public IEnumerator EndShowBanner (string name) {
-		queueBanner.Remove(name);
-
 		yield return new WaitForSeconds( 0.5f );
+
+		queueBanner.Remove(name);
 
 		if ( queueBanner.Count > 0 ) {
 			banner.ShowAchievement(queueBanner[0]);
@@ -180,8 +180,8 @@ public class AchievementController : MonoBehaviour {
 	}
 
 	private void ShowBanner ( string name ) {
-		// queueBanner[0] is always the name currently on screen, so a new banner starts only when
-		// nothing is showing; later names wait in the queue.
+		// queueBanner[0] is always the name on screen or in its 0.5 s gap, so a new banner starts only
+		// when nothing is showing; later names wait in the queue.
 		if ( queueBanner.Count == 0 ) {
 			banner.ShowAchievement(name);
 		}

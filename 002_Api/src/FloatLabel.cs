@@ -13,7 +13,7 @@ public class FloatLabel : MonoBehaviour {
 		hash.Add("z", 0f);
 		hash.Add("time", 1.3f);
 		hash.Add("easetype", iTween.EaseType.easeOutQuad);
-		iTween.MoveTo(gameObject, hash);
+		iTween.MoveBy(gameObject, hash);
 		hash.Clear();
 		hash.Add("a", 0.3f);
 		hash.Add("time", 1.5f);

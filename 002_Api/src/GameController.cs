@@ -125,6 +125,7 @@ public class GameController : MonoBehaviour {
         } catch (System.OverflowException) {
             totalPoint = decimal.MaxValue;
             Ending();
+            return;
         }
 
         try {
@@ -191,7 +192,7 @@ public class GameController : MonoBehaviour {
 
         labelIncrement.color = Color.white;
         UpdateLabel();
-        enabled = true;
+        enabled = !isEnding;
 
         achievementController.Reset(statsController.total.resetNum);
     }
@@ -360,8 +361,8 @@ public class GameController : MonoBehaviour {
             long pauseTime = System.Convert.ToInt64(stringPauseTime);
             long currentTime = System.DateTime.Now.Ticks;
             // Ticks are 100 ns. The divisor is 10,000,000.0, so span is in seconds. For example,
-            // 36,000,000,000 ticks give 3600 s.
-            decimal span = (currentTime - pauseTime) / new decimal(100000000, 0, 0, false, 1);
+            // 36,000,000,000 ticks give 3600 s. A clock set back gives 0.
+            decimal span = System.Math.Max(0, currentTime - pauseTime) / new decimal(100000000, 0, 0, false, 1);
 
             try {
                 // The product can overflow. In that case the maximum is added, which triggers the

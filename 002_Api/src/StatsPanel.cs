@@ -71,8 +71,8 @@ public class StatsPanel : MonoBehaviour {
 		unitTimes	= " " + Localize.GetString("UNIT_TIMES");
 		unitNum		= " " + Localize.GetString("UNIT_NUM");
 
-		unitTimes.TrimEnd(' ');
-		unitNum.TrimEnd(' ');
+		unitTimes = unitTimes.TrimEnd(' ');
+		unitNum = unitNum.TrimEnd(' ');
 	}
 
 	void Start()

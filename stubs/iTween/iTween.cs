@@ -1,5 +1,5 @@
 // Small working replacement for iTween (not iTween's code): each tween is a component on its
-// object that moves a value, position, colour alpha, rotation or scale over frames, after an
+// object that moves a value, position (to or by), colour alpha, rotation or scale over frames, after an
 // optional delay and with an ease, and calls back by message. A tween takes its settings when it
 // is made, so the caller may reuse its Hashtable.
 using System;
@@ -30,6 +30,16 @@ public class iTween : MonoBehaviour {
 		Vector3 from = t.position;
 		Vector3 to = new Vector3(Axis(args, "x", from.x), Axis(args, "y", from.y), Axis(args, "z", from.z));
 		Launch(target, args, e => t.position = from + (to + from * -1f) * e);
+	}
+
+	/// <summary>
+	/// Moves by the amounts among "x", "y" and "z" that are given.
+	/// </summary>
+	public static void MoveBy (GameObject target, Hashtable args) {
+		Transform t = target.transform;
+		Vector3 from = t.position;
+		Vector3 by = new Vector3(Axis(args, "x", 0f), Axis(args, "y", 0f), Axis(args, "z", 0f));
+		Launch(target, args, e => t.position = from + by * e);
 	}
 
 	/// <summary>
