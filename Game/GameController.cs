@@ -65,7 +65,7 @@ public class GameController : MonoBehaviour {
     void Update() {
         // Passive income scaled by frame time. For example, 10 per second over a 0.5 s frame adds
         // 5.
-        AddPoint(increment * new decimal(Time.deltaTime));
+        AddPoint(increment * (decimal)Time.deltaTime);
 
         if (Input.GetKey(KeyCode.Escape)) {
             OnClickBackToTitle();
@@ -96,7 +96,7 @@ public class GameController : MonoBehaviour {
         // Effective rate is base times pow times (100 + bonus) percent. For example, base 20, pow
         // 2 and bonus 50 give 60 per second.
         increment = _increment
-            * pow * (new decimal(100) + bonus) / new decimal(100);
+            * pow * (100M + bonus) / 100M;
 
         UpdateLabel();
     }
@@ -105,7 +105,7 @@ public class GameController : MonoBehaviour {
         pow = _pow;
 
         increment = itemController.totalIncrement
-            * pow * (new decimal(100) + bonus) / new decimal(100);
+            * pow * (100M + bonus) / 100M;
 
         labelIncrement.color = Color.yellow;
 
@@ -141,7 +141,7 @@ public class GameController : MonoBehaviour {
     public void TouchCat(Vector3 pos) {
         // A tap gives half the per-second rate, with a minimum of 1. For example, a rate of 7
         // gives 3.5.
-        decimal addPoint = increment / new decimal(2);
+        decimal addPoint = increment / 2M;
         if (addPoint < 1) {
             addPoint = 1;
         }
@@ -350,7 +350,7 @@ public class GameController : MonoBehaviour {
 
         // 1秒あたりの増加ポイントリストア
         increment = itemController.totalIncrement
-            * pow * (new decimal(100) + bonus) / new decimal(100);
+            * pow * (100M + bonus) / 100M;
 
         // アプリ放置時間リストア > 増加ポイント加算
         // http://gamedev.stackexchange.com/questions/16070/getting-the-time-in-seconds-since-1970-0101-in-c
@@ -362,7 +362,7 @@ public class GameController : MonoBehaviour {
             long currentTime = System.DateTime.Now.Ticks;
             // Ticks are 100 ns. The divisor is 10,000,000.0, so span is in seconds. For example,
             // 36,000,000,000 ticks give 3600 s. A clock set back gives 0.
-            decimal span = System.Math.Max(0, currentTime - pauseTime) / new decimal(100000000, 0, 0, false, 1);
+            decimal span = System.Math.Max(0, currentTime - pauseTime) / 10000000.0M;
 
             try {
                 // The product can overflow. In that case the maximum is added, which triggers the
@@ -418,7 +418,7 @@ public class GameController : MonoBehaviour {
         pow = 1;
 
         increment = itemController.totalIncrement
-            * pow * (new decimal(100) + bonus) / new decimal(100);
+            * pow * (100M + bonus) / 100M;
 
         labelIncrement.color = Color.white;
 

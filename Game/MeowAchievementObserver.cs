@@ -19,12 +19,12 @@ public class MeowAchievementObserver : AchievementObserver {
 		achievements.Add(new Achievement(3, 10000M));
 		achievements.Add(new Achievement(4, 1000000M));
 		achievements.Add(new Achievement(5, 100000000M));
-		achievements.Add(new Achievement(6, new decimal(-727379968, 232, 0, false, 0)));
-		achievements.Add(new Achievement(7, new decimal(-1530494976, 232830, 0, false, 0)));
-		achievements.Add(new Achievement(8, new decimal(-1486618624, 232830643, 0, false, 0)));
-		achievements.Add(new Achievement(9, new decimal(-559939584, 902409669, 54, false, 0)));
-		achievements.Add(new Achievement(10, new decimal(-1593835520, 466537709, 54210, false, 0)));
-		achievements.Add(new Achievement(11, new decimal(-1, -1, -1, false, 0)));
+		achievements.Add(new Achievement(6, 1000000000000M));
+		achievements.Add(new Achievement(7, 1000000000000000M));
+		achievements.Add(new Achievement(8, 1000000000000000000M));
+		achievements.Add(new Achievement(9, 1000000000000000000000M));
+		achievements.Add(new Achievement(10, 1000000000000000000000000M));
+		achievements.Add(new Achievement(11, decimal.MaxValue));
 		_achievements = achievements;
 	}
 
