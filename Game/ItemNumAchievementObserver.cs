@@ -157,10 +157,6 @@ public class ItemNumAchievementObserver : ItemAchievementObserver {
 		},
 	};
 
-	public ItemNumAchievementObserver() {
-		// Nothing to do
-	}
-
 	protected override void Awake() {
 		NAME_KEY_TOTAL = _NAME_KEY_TOTAL;
 		NAME_KEY_EACH = _NAME_KEY_EACH;

@@ -5,29 +5,25 @@ using UnityEngine;
 public class MeowAchievementObserver : AchievementObserver {
 	private const string CAPTION_KEY = "ACHIEVEMENT_CAPTION_MEOW";
 
-	private List<Achievement> _achievements;
+	private List<Achievement> _achievements = new List<Achievement> {
+		new Achievement(0, 1M),
+		new Achievement(1, 100M),
+		new Achievement(2, 1000M),
+		new Achievement(3, 10000M),
+		new Achievement(4, 1000000M),
+		new Achievement(5, 100000000M),
+		new Achievement(6, 1000000000000M),
+		new Achievement(7, 1000000000000000M),
+		new Achievement(8, 1000000000000000000M),
+		new Achievement(9, 1000000000000000000000M),
+		new Achievement(10, 1000000000000000000000000M),
+		new Achievement(11, decimal.MaxValue)
+	};
 
 	private decimal totalMeowBase;
 
 	private string unitMeow;
 	
-	public MeowAchievementObserver() {
-		List<Achievement> achievements = new List<Achievement>();
-		achievements.Add(new Achievement(0, 1M));
-		achievements.Add(new Achievement(1, 100M));
-		achievements.Add(new Achievement(2, 1000M));
-		achievements.Add(new Achievement(3, 10000M));
-		achievements.Add(new Achievement(4, 1000000M));
-		achievements.Add(new Achievement(5, 100000000M));
-		achievements.Add(new Achievement(6, 1000000000000M));
-		achievements.Add(new Achievement(7, 1000000000000000M));
-		achievements.Add(new Achievement(8, 1000000000000000000M));
-		achievements.Add(new Achievement(9, 1000000000000000000000M));
-		achievements.Add(new Achievement(10, 1000000000000000000000000M));
-		achievements.Add(new Achievement(11, decimal.MaxValue));
-		_achievements = achievements;
-	}
-
 	protected override void Awake() {
 		base.Awake();
 		achievements = _achievements;

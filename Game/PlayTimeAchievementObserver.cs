@@ -5,23 +5,19 @@ using UnityEngine;
 public class PlayTimeAchievementObserver : AchievementObserver {
 	private const string CAPTION_KEY = "ACHIEVEMENT_CAPTION_PLAY_TIME";
 	
-	private List<Achievement> _achievements;
+	private List<Achievement> _achievements = new List<Achievement> {
+		new Achievement(20, 1M),
+		new Achievement(21, 10M),
+		new Achievement(22, 60M),
+		new Achievement(23, 180M),
+		new Achievement(24, 360M),
+		new Achievement(25, 720M),
+		new Achievement(26, 1440M)
+	};
 
 	private DateTime startDate;
 	
 	private TimeSpan totalPlayTimeBase;
-
-	public PlayTimeAchievementObserver() {
-		List<Achievement> achievements = new List<Achievement>();
-		achievements.Add(new Achievement(20, 1M));
-		achievements.Add(new Achievement(21, 10M));
-		achievements.Add(new Achievement(22, 60M));
-		achievements.Add(new Achievement(23, 180M));
-		achievements.Add(new Achievement(24, 360M));
-		achievements.Add(new Achievement(25, 720M));
-		achievements.Add(new Achievement(26, 1440M));
-		_achievements = achievements;
-	}
 
 	protected override void Awake() {
 		base.Awake();

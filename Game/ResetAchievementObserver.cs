@@ -5,24 +5,20 @@ using UnityEngine;
 public class ResetAchievementObserver : AchievementObserver {
 	private const string CAPTION_KEY = "ACHIEVEMENT_CAPTION_RESET";
 
-	private List<Achievement> _achievements;
+	private List<Achievement> _achievements = new List<Achievement> {
+		new Achievement(42, 1M),
+		new Achievement(43, 3M),
+		new Achievement(44, 6M),
+		new Achievement(45, 10M),
+		new Achievement(46, 15M),
+		new Achievement(47, 20M),
+		new Achievement(48, 30M)
+	};
 
 	private decimal resetNum;
 
 	private string unitTimes;
 	
-	public ResetAchievementObserver() {
-		List<Achievement> achievements = new List<Achievement>();
-		achievements.Add(new Achievement(42, 1M));
-		achievements.Add(new Achievement(43, 3M));
-		achievements.Add(new Achievement(44, 6M));
-		achievements.Add(new Achievement(45, 10M));
-		achievements.Add(new Achievement(46, 15M));
-		achievements.Add(new Achievement(47, 20M));
-		achievements.Add(new Achievement(48, 30M));
-		_achievements = achievements;
-	}
-
 	protected override void Awake() {
 		base.Awake();
 		achievements = _achievements;

@@ -5,23 +5,19 @@ using UnityEngine;
 public class TouchAchievementObserver : AchievementObserver {
 	private const string CAPTION_KEY = "ACHIEVEMENT_CAPTION_TOUCH";
 
-	private List<Achievement> _achievements;
+	private List<Achievement> _achievements = new List<Achievement> {
+		new Achievement(27, 1M),
+		new Achievement(28, 100M),
+		new Achievement(29, 1000M),
+		new Achievement(30, 10000M),
+		new Achievement(31, 50000M),
+		new Achievement(32, 100000M),
+		new Achievement(33, 200000M)
+	};
 
 	private decimal totalTouchNum;
 
 	private string unitTimes;
-	
-	public TouchAchievementObserver() {
-		List<Achievement> achievements = new List<Achievement>();
-		achievements.Add(new Achievement(27, 1M));
-		achievements.Add(new Achievement(28, 100M));
-		achievements.Add(new Achievement(29, 1000M));
-		achievements.Add(new Achievement(30, 10000M));
-		achievements.Add(new Achievement(31, 50000M));
-		achievements.Add(new Achievement(32, 100000M));
-		achievements.Add(new Achievement(33, 200000M));
-		_achievements = achievements;
-	}
 	
 	protected override void Awake() {
 		base.Awake();
