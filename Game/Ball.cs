@@ -20,9 +20,9 @@ public class Ball : MonoBehaviour {
 	private Vector3 orgScale;
 	private BONUS_KIND kind;
 	private float pow;
-	private Boolean isHide;
-	private Boolean isWaitingSpawn;
-	private Boolean isWaitingBoundOut;
+	private bool isHide;
+	private bool isWaitingSpawn;
+	private bool isWaitingBoundOut;
 	private string unitMeow;
 	private string unitSec;
 	
@@ -65,12 +65,12 @@ public class Ball : MonoBehaviour {
 			labelText.color = Color.blue;
 			labelText.text = "x" + pow.ToString("#,0.0") + unitMeow + " /" + unitSec;
 		} else {
-			decimal increment = Decimal.Floor(gameController.increment * (decimal)Mathf.Pow(pow, 2));
+			decimal increment = decimal.Floor(gameController.increment * (decimal)Mathf.Pow(pow, 2));
 			decimal point;
 			try {
-				point = Decimal.Floor(gameController.point * 100M);
+				point = decimal.Floor(gameController.point * 100M);
 			} catch (OverflowException) {
-				point = Decimal.MaxValue;
+				point = decimal.MaxValue;
 			}
 			decimal addPoint;
 			if (increment > point) {
@@ -112,7 +112,7 @@ public class Ball : MonoBehaviour {
 		}
 	}
 
-	public void SetHide(Boolean _isHide) {
+	public void SetHide(bool _isHide) {
 		isHide = _isHide;
 		if (!isHide) {
 			if (isWaitingSpawn) {
@@ -128,12 +128,12 @@ public class Ball : MonoBehaviour {
 
 	public void Reset() {
 		float delay;
-		String gameStartDateStr = PlayerPrefs.GetString("gameStartDate");
-		if (gameStartDateStr == String.Empty) {
+		string gameStartDateStr = PlayerPrefs.GetString("gameStartDate");
+		if (gameStartDateStr == string.Empty) {
 			delay = SPAN_SPAWN;
 		} else {
 
-			long playTime = (DateTime.Now.Ticks - Int64.Parse(gameStartDateStr)) / 10000000;
+			long playTime = (DateTime.Now.Ticks - long.Parse(gameStartDateStr)) / 10000000;
 			delay = playTime % (int)SPAN_SPAWN;
 		}
 
@@ -158,7 +158,7 @@ public class Ball : MonoBehaviour {
 		}
 
 		OnBecameInvisible();
-		pow = (float)Math.Pow(Decimal.ToDouble(itemController.GetItemNum()), 0.5f);
+		pow = (float)Math.Pow(decimal.ToDouble(itemController.GetItemNum()), 0.5f);
 		pow = UnityEngine.Random.Range(pow/2, pow) + 2;
 		if (UnityEngine.Random.value < 0.1f) {
 			kind = BONUS_KIND.POW;

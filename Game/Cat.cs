@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class Cat : MonoBehaviour {
@@ -6,7 +5,7 @@ public class Cat : MonoBehaviour {
 	public GameObject food;
 	public GameObject pole;
 	[HideInInspector] public Animator animator;
-	[HideInInspector] public Boolean isHide;
+	[HideInInspector] public bool isHide;
 	private GameController gameController;
 	private float timer;
 	private Quaternion orgAngle;
@@ -35,7 +34,7 @@ public class Cat : MonoBehaviour {
 					break;
 				case 1: // sit or stand
 					transform.rotation = orgAngle;
-					Boolean isSit = animator.GetBool("isSit");
+					bool isSit = animator.GetBool("isSit");
 					animator.SetBool("isSit", !isSit);
 					timer = UnityEngine.Random.Range(1f, 5f);
 					break;

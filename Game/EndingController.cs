@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -13,7 +12,7 @@ public class EndingController : MonoBehaviour {
 	private GameObject cat;
 	private Animator catAnimator;
 	private int messageIndex;
-	public static Boolean isBackToTileClicked = false;
+	public static bool isBackToTileClicked = false;
 
 	private void Awake() {
 		labelWidget = label.GetComponent<UIWidget>();
@@ -93,7 +92,7 @@ public class EndingController : MonoBehaviour {
 		cat.GetComponent<Cat>().isHide = false;
 	}
 
-	private void DispLabel(Boolean isDisplay) {
+	private void DispLabel(bool isDisplay) {
 		Hashtable param = new Hashtable();
 		if (isDisplay) {
 			param.Add("from", 1f);

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class ItemNumAchievementObserver : ItemAchievementObserver {
@@ -176,11 +175,11 @@ public class ItemNumAchievementObserver : ItemAchievementObserver {
 	}
 
 	protected override void Start() {
-		String totalItemNumStr = PlayerPrefs.GetString("totalItemNum");
-		if (totalItemNumStr == String.Empty) {
+		string totalItemNumStr = PlayerPrefs.GetString("totalItemNum");
+		if (totalItemNumStr == string.Empty) {
 			totalNum = 0M;
 		} else {
-			totalNum = Decimal.Parse(totalItemNumStr);
+			totalNum = decimal.Parse(totalItemNumStr);
 		}
 		ItemController itemController = GameObject.FindGameObjectWithTag("GameController").GetComponent<ItemController>();
 		totalNum += itemController.GetItemNum();

@@ -29,10 +29,10 @@ public class MeowAchievementObserver : AchievementObserver {
 		achievements = _achievements;
 
 		string totalMeowStr = PlayerPrefs.GetString("totalMeow");
-		if (totalMeowStr == String.Empty) {
+		if (totalMeowStr == string.Empty) {
 			totalMeowBase = 0M;
 		} else {
-			totalMeowBase = Decimal.Parse(totalMeowStr);
+			totalMeowBase = decimal.Parse(totalMeowStr);
 		}
 
 		captionBase = Localize.GetString(CAPTION_KEY);
@@ -44,11 +44,11 @@ public class MeowAchievementObserver : AchievementObserver {
 		achievementController.UnlockAchievement(achievements[achievements.Count - 1].index);
 	}
 
-	protected override String InitCaption(int _index) {
+	protected override string InitCaption(int _index) {
 		return captionBase.Replace("%NUM%", achievements[_index].threshold.ToString("#,0"));
 	}
 
-	protected override Boolean CheckThreshold() {
+	protected override bool CheckThreshold() {
 		try {
 			return gameController.totalPoint + totalMeowBase >= threshold;
 		} catch (OverflowException) {

@@ -24,24 +24,24 @@ public class PlayTimeAchievementObserver : AchievementObserver {
 		achievements = _achievements;
 		startDate = DateTime.Now;
 
-		String totalPlayTimeStr = PlayerPrefs.GetString("totalPlayTime");
-		if (totalPlayTimeStr == String.Empty) {
+		string totalPlayTimeStr = PlayerPrefs.GetString("totalPlayTime");
+		if (totalPlayTimeStr == string.Empty) {
 			totalPlayTimeBase = TimeSpan.Zero;
 		} else {
-			totalPlayTimeBase = new TimeSpan(Int64.Parse(totalPlayTimeStr));
+			totalPlayTimeBase = new TimeSpan(long.Parse(totalPlayTimeStr));
 		}
 
-		String playTimeStr = PlayerPrefs.GetString("playTime");
-		if (playTimeStr != String.Empty) {
-			totalPlayTimeBase = totalPlayTimeBase + new TimeSpan(Int64.Parse(playTimeStr));
+		string playTimeStr = PlayerPrefs.GetString("playTime");
+		if (playTimeStr != string.Empty) {
+			totalPlayTimeBase = totalPlayTimeBase + new TimeSpan(long.Parse(playTimeStr));
 		}
 
 		captionBase = Localize.GetString(CAPTION_KEY);
 	}
 
-	protected override String InitCaption(int _index) {
-		String unit;
-		String num;
+	protected override string InitCaption(int _index) {
+		string unit;
+		string num;
 		decimal playMin = achievements[_index].threshold;
 		if (playMin < 60M) {
 			num = playMin.ToString();
@@ -60,13 +60,13 @@ public class PlayTimeAchievementObserver : AchievementObserver {
 			num = (playMin / 10080).ToString();
 			unit = Localize.GetString("UNIT_WEEK");
 		}
-		String caption = captionBase.Replace("%NUM%", num);
+		string caption = captionBase.Replace("%NUM%", num);
 		caption = caption.Replace("%UNIT%", unit);
 
 		return caption;
 	}
 	
-	protected override Boolean CheckThreshold() {
+	protected override bool CheckThreshold() {
 		return (DateTime.Now - startDate + totalPlayTimeBase).TotalMinutes >= (double)threshold;
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,11 +22,11 @@ public class ResetAchievementObserver : AchievementObserver {
 		base.Awake();
 		achievements = _achievements;
 
-		String resetNumStr = PlayerPrefs.GetString("resetNum");
-		if (resetNumStr == String.Empty) {
+		string resetNumStr = PlayerPrefs.GetString("resetNum");
+		if (resetNumStr == string.Empty) {
 			resetNum = 0M;
 		} else {
-			resetNum = Decimal.Parse(resetNumStr);
+			resetNum = decimal.Parse(resetNumStr);
 		}
 
 		captionBase = Localize.GetString(CAPTION_KEY);
@@ -47,11 +46,11 @@ public class ResetAchievementObserver : AchievementObserver {
 		}
 	}
 
-	protected override String InitCaption(int _index) {
+	protected override string InitCaption(int _index) {
 		return captionBase.Replace("%NUM%", achievements[_index].threshold.ToString("#,0"));
 	}
 
-	protected override Boolean CheckThreshold() {
+	protected override bool CheckThreshold() {
 		return resetNum >= threshold;
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,16 +22,16 @@ public class TouchAchievementObserver : AchievementObserver {
 		base.Awake();
 		achievements = _achievements;
 
-		String totalTouchNumStr = PlayerPrefs.GetString("totalTouchNum");
-		if (totalTouchNumStr == String.Empty) {
+		string totalTouchNumStr = PlayerPrefs.GetString("totalTouchNum");
+		if (totalTouchNumStr == string.Empty) {
 			totalTouchNum = 0M;
 		} else {
-			totalTouchNum = Decimal.Parse(totalTouchNumStr);
+			totalTouchNum = decimal.Parse(totalTouchNumStr);
 		}
 
-		String touchNumStr = PlayerPrefs.GetString("touchNum");
-		if (touchNumStr != String.Empty) {
-			totalTouchNum = totalTouchNum + Decimal.Parse(touchNumStr);
+		string touchNumStr = PlayerPrefs.GetString("touchNum");
+		if (touchNumStr != string.Empty) {
+			totalTouchNum = totalTouchNum + decimal.Parse(touchNumStr);
 		}
 
 		captionBase = Localize.GetString(CAPTION_KEY);
@@ -52,11 +51,11 @@ public class TouchAchievementObserver : AchievementObserver {
 		}
 	}
 
-	protected override String InitCaption(int _index) {
+	protected override string InitCaption(int _index) {
 		return captionBase.Replace("%NUM%", achievements[_index].threshold.ToString("#,0"));
 	}
 	
-	protected override Boolean CheckThreshold() {
+	protected override bool CheckThreshold() {
 		return totalTouchNum >= threshold;
 	}
 }
