@@ -46,7 +46,7 @@ public class AchievementController : MonoBehaviour {
 			icon.id = i;
 			// Unlock state is kept in PlayerPrefs as "Achievement-<index>" with 1 for unlocked; a
 			// missing key reads as 0, which means locked.
-			icon.isUnlocked = PlayerPrefs.GetInt ("Achievement-" + i) == 0 ? false : true;
+			icon.isUnlocked = PlayerPrefs.GetInt ("Achievement-" + i) != 0;
 			achievements.Add(icon);
 		}
 

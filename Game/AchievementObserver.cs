@@ -25,7 +25,7 @@ public abstract class AchievementObserver : MonoBehaviour {
 	protected virtual void Start () {
 		// Later entries are checked even after an earlier one is locked. Names and captions are
 		// still filled in for every entry, unlocked or not.
-		for ( int i = achievements.Count, j = 0 ; j < i ; j ++ ) {
+		for ( int j = 0 ; j < achievements.Count ; j++ ) {
 			Achievement achievement = achievements[j];
 			int index = achievement.index;
 			if ( observingIndex == -1 && !achievementController.achievements[index].isUnlocked ) {

@@ -25,7 +25,7 @@ public class AudioManager : MonoBehaviour {
         audioManager = this;
 
         // ミュート取得
-        audioManager.GetComponent<AudioSource>().mute = !(PlayerPrefs.GetInt("Mute") == 0);
+        audioManager.GetComponent<AudioSource>().mute = PlayerPrefs.GetInt("Mute") != 0;
 
         // BGM選択状態取得
         indexBGM = PlayerPrefs.GetInt("indexBGM");
@@ -43,7 +43,7 @@ public class AudioManager : MonoBehaviour {
 
     // ミュート切替
     public static bool ToggleMute() {
-        audioManager.GetComponent<AudioSource>().mute = (audioManager.GetComponent<AudioSource>().mute ? false : true);
+        audioManager.GetComponent<AudioSource>().mute = !audioManager.GetComponent<AudioSource>().mute;
         PlayerPrefs.SetInt("Mute", (audioManager.GetComponent<AudioSource>().mute ? 1 : 0));
         return audioManager.GetComponent<AudioSource>().mute;
     }

@@ -107,7 +107,7 @@ public class Ball : MonoBehaviour {
 	}
 
 	private void OnCollisionEnter() {
-		if(!AudioManager.GetMute() && GetComponent<AudioSource>().isPlaying.Equals(false)) {
+		if(!AudioManager.GetMute() && !GetComponent<AudioSource>().isPlaying) {
 			GetComponent<AudioSource>().Play();
 		}
 	}

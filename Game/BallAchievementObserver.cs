@@ -50,12 +50,8 @@ public class BallAchievementObserver : AchievementObserver {
 	}
 
 	protected override string InitCaption (int _index) {
-		string _caption = captionBase;
-		string format = "%NUM%";
-
-		Achievement achievement = achievements[_index];
 		// The "#,0" format groups thousands, so 3000 is shown as "3,000" in the default culture.
-		return _caption.Replace( format, achievement.threshold.ToString("#,0") );
+		return captionBase.Replace( "%NUM%", achievements[_index].threshold.ToString("#,0") );
 	}
 
 	protected override bool CheckThreshold () {

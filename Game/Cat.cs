@@ -116,7 +116,7 @@ public class Cat : MonoBehaviour {
 		CancelFrag();
 		animator.SetBool("isCry", true);
 		Invoke("CancelFrag", 1.0f);
-		if (AudioManager.GetMute().Equals(false) && GetComponent<AudioSource>().isPlaying.Equals(false)) {
+		if (!AudioManager.GetMute() && !GetComponent<AudioSource>().isPlaying) {
 			GetComponent<AudioSource>().clip = meowAudio;
 			GetComponent<AudioSource>().PlayDelayed(0.5f);
 		}

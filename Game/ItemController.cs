@@ -328,9 +328,7 @@ public class ItemController : MonoBehaviour {
 
     // レベルアップによる増加値の増分を算出
     private decimal GetLevelMultiply(int level) {
-        decimal levelMultiply = (decimal)Mathf.Pow(2f, level - 1);
-
-        return levelMultiply;
+        return (decimal)Mathf.Pow(2f, level - 1);
     }
 
     // レベルアップ金額を計算する

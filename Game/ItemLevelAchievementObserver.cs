@@ -179,7 +179,7 @@ public class ItemLevelAchievementObserver : ItemAchievementObserver {
 		// The saved total plus the level-ups counted by ItemController form the starting total.
 		// This must be set before base.Start, although the total is only compared against the
 		// ladder when AddNum runs.
-		totalNum += (decimal)itemController.GetLevelUpNum();
+		totalNum += itemController.GetLevelUpNum();
 
 		base.Start();
 	}

@@ -264,7 +264,7 @@ public class StatsController : MonoBehaviour {
 		// and 45 s since the last save shows 00 : 10 : 45.
 		current.playTime		= new TimeSpan(long.Parse(PlayerPrefs.GetString("playTime"))) + (DateTime.Now - returnDate);
 		current.itemNum			= itemController.GetItemNum();
-		current.levelUpNum		= (decimal)itemController.GetLevelUpNum();
+		current.levelUpNum		= itemController.GetLevelUpNum();
 		current.resetBonus		= gameController.bonus;
 		current.UpdateLabel();
 
