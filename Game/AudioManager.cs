@@ -7,7 +7,7 @@ public class AudioManager : MonoBehaviour {
     /// <summary>
     /// Order must match gameBGMs, and the length must equal NUM_OF_BGMS.
     /// </summary>
-    private static string[] bgmNames = new string[3] { "Easy Jazz", "Caribbean Isle", "Happy Place" };
+    private static string[] bgmNames = new string[NUM_OF_BGMS] { "Easy Jazz", "Caribbean Isle", "Happy Place" };
     private const int NUM_OF_BGMS = 3;
 
     public AudioClip[] gameBGMs;    // ゲーム画面のBGM(0:Easy Jazz, 1:Caribbean Isle, 2:Happy Place)

@@ -20,13 +20,13 @@ public class ItemAchievementObserver : MonoBehaviour {
 	private AchievementController achievementController;
 	private int observingIndexTotal = -1;
 	/// <summary>
-	/// Both fixed-size arrays assume exactly 16 items, so itemID must be in 0 to 15.
+	/// Both arrays hold one entry per item, so itemID must be below ItemController.NUM_OF_ITEMS.
 	/// </summary>
-	private int[] observingIndexs = new int[16];
+	private int[] observingIndexs = new int[ItemController.NUM_OF_ITEMS];
 
 	protected decimal totalNum;
 	private decimal thresholdTotal;
-	private decimal[] thresholds = new decimal[16];
+	private decimal[] thresholds = new decimal[ItemController.NUM_OF_ITEMS];
 
 	private string[] achievementNamesTotal;
 	private string[] achievementNamesEach;
@@ -46,7 +46,7 @@ public class ItemAchievementObserver : MonoBehaviour {
 			achievementNamesEach[j] = Localize.GetString(NAME_KEY_EACH + j);
 		}
 
-		for ( int j = 0 ; j < 16 ; j++ ) {
+		for ( int j = 0 ; j < ItemController.NUM_OF_ITEMS ; j++ ) {
 			observingIndexs[j] = -1;
 		}
 
@@ -62,7 +62,7 @@ public class ItemAchievementObserver : MonoBehaviour {
 			achievementNamesTotal,
 			captionBaseTotal);
 		
-		for ( int i = 0 ; i < 16 ; i ++ ) {
+		for ( int i = 0 ; i < ItemController.NUM_OF_ITEMS ; i ++ ) {
 			string itemBaseName = Localize.GetString( "ITEM_" + i );
 
 			InitAchievements( ref achievements[i],
