@@ -58,8 +58,8 @@ public class Ball : MonoBehaviour {
 		AudioManager.PlaySE(ballGetSE);
 
 		float delay = SPAN_SPAWN;
-		GameObject label = Instantiate(floatLabelPrefab, transform.position, Quaternion.identity) as GameObject;
-		TextMesh labelText = label.GetComponent<TextMesh>();
+		GameObject floatLabel = Instantiate(floatLabelPrefab, transform.position, Quaternion.identity) as GameObject;
+		TextMesh labelText = floatLabel.GetComponent<TextMesh>();
 		if (kind == BONUS_KIND.POW) {
 			gameController.SetPow((decimal)pow);
 			labelText.color = Color.blue;

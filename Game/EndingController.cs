@@ -12,7 +12,7 @@ public class EndingController : MonoBehaviour {
 	private GameObject cat;
 	private Animator catAnimator;
 	private int messageIndex;
-	public static bool isBackToTileClicked = false;
+	public static bool isBackToTitleClicked = false;
 
 	private void Awake() {
 		labelWidget = label.GetComponent<UIWidget>();
@@ -34,13 +34,13 @@ public class EndingController : MonoBehaviour {
 	}
 
 	public void OnClickBackToTitle() {
-		if (TweetController.isTweetButtonClicked || isBackToTileClicked) {
+		if (TweetController.isTweetButtonClicked || isBackToTitleClicked) {
 			return;
 		}
-		isBackToTileClicked = true;
+		isBackToTitleClicked = true;
 		TransitionController.levelName = "Title";
 		Application.LoadLevel("Transition");
-		isBackToTileClicked = false;
+		isBackToTitleClicked = false;
 	}
 	
 	private IEnumerator DisplayLabels() {

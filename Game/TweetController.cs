@@ -105,7 +105,7 @@ public class TweetController : MonoBehaviour {
 
 	public void TweetOnClear()
 	{
-		if (EndingController.isBackToTileClicked || isTweetButtonClicked) return;
+		if (EndingController.isBackToTitleClicked || isTweetButtonClicked) return;
 
 		Application.CaptureScreenshot(filename);
 

@@ -18,7 +18,7 @@ public class Play {
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "play-" + Guid.NewGuid()));
 		TweetController.isTweetButtonClicked = false;
 		TitleController.isButtonClicked = false;
-		EndingController.isBackToTileClicked = false;
+		EndingController.isBackToTitleClicked = false;
 		ControlButton.displayedPanel = string.Empty;
 		typeof(ControlButton).GetField("isShowing", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		TransitionController.levelName = "Title";
