@@ -8,9 +8,6 @@ public class Binding {
 
 	static AndroidJavaObject activity;
 
-	public Binding(){
-	}
-
 	/// <summary>
 	/// Runs once before first use of any static member, so activity is set before any plugin call
 	/// passes it.
